@@ -44,7 +44,9 @@ public static class Program
             else if (p[0] == "click") Clicar(arg);
             else if (p[0] == "type")
             {
-                Object.FindObjectsOfType<InputField>().First().text = arg;
+                InputField campo = Object.FindObjectsOfType<InputField>().FirstOrDefault();
+                if (campo == null) Console.WriteLine("o campo do nome não está na tela");
+                else campo.text = arg;
                 Mundo.Quadro();
             }
             else if (Enum.TryParse(p[0], out tecla))
