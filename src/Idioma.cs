@@ -154,6 +154,11 @@ public class Idioma : MonoBehaviour
         }
 	}
 
+    private void OnDestroy()
+    {
+        campos.Remove(this);
+    }
+
     public void Traduzir(int i = -1)
     {
         if (i < 0)

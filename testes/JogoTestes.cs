@@ -155,6 +155,12 @@ public class JogoTestes : Teste
         Assert.Equal("RECORDES", GameObject.Find("AbrirHighscores").GetComponentInChildren<Text>().text);
         Clicar("English");
         Assert.Equal("HIGHSCORES", GameObject.Find("AbrirHighscores").GetComponentInChildren<Text>().text);
+        // Um texto destruído sai da lista dos que seguem o idioma.
+        Idioma destruido = GameObject.Find("AbrirHighscores").GetComponentInChildren<Idioma>();
+        Object.Destroy(destruido.gameObject);
+        Mundo.Quadro();
+        Clicar("Portugues");
+        Assert.DoesNotContain(destruido, Idioma.campos);
     }
 
     [Fact]
