@@ -157,7 +157,7 @@ public class Asteroide : MonoBehaviour
             Debris t;
             if(jogo.debrisPool.Count == 0)
             {
-                gt = (GameObject)Instantiate(debris);
+                gt = Instantiate(debris);
                 t = gt.GetComponent<Debris>();
             }
             else

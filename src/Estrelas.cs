@@ -80,7 +80,7 @@ public class Estrelas : MonoBehaviour {
 
         tamanho = Random.Range(tamanhoMin, tamanhoMax);
         velocidade = multiplier * (velocidadeMin + ((tamanho / (tamanhoMax - tamanhoMin)) * (velocidadeMax - velocidadeMin)));
-        posicao = (Vector2) Camera.main.ScreenToWorldPoint(new Vector2(Random.Range(0, Screen.width), Screen.height * 1.2f));
+        posicao = Camera.main.ScreenToWorldPoint(new Vector2(Random.Range(0, Screen.width), Screen.height * 1.2f));
     }
 
     private void Antecipar() {

@@ -127,7 +127,7 @@ public class Idioma : MonoBehaviour
     {
         if (Textos.ContainsKey(i) && Textos[i].ContainsKey(idioma))
         {
-            return Textos[i][idioma].ToString();
+            return Textos[i][idioma];
         }
         return string.Empty;
     }
@@ -167,7 +167,7 @@ public class Idioma : MonoBehaviour
         }
         if (Textos.ContainsKey(id) && Textos[id].ContainsKey(idioma))
         {
-            txt.text = Textos[id][idioma].ToString();
+            txt.text = Textos[id][idioma];
             if (aoAtualizar != null)
             {
                 aoAtualizar.Invoke();

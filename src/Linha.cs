@@ -287,7 +287,7 @@ public class Linha : MonoBehaviour
                             }
                             if (y < naves.Count(s => s != null) - 1)
                             {
-                                teclaText.text = jogo.controles[naves.Count(s => s != null) - 2][y].Value.ToString();
+                                teclaText.text = jogo.controles[naves.Count(s => s != null) - 2][y].Value;
                             }
                             else
                             {
