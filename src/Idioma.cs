@@ -10,7 +10,7 @@ public class Idioma : MonoBehaviour
     public const int EN = 0;
     public const int PT = 1;
     public const int Total = 2;
-    public static int idioma = 0;
+    public static int idioma = EN;
     public static Dictionary<string, Dictionary<int, string>> Textos = new Dictionary<string, Dictionary<int, string>>()
     {
         { "press space 0", new Dictionary<int, string>() { { EN, "PRESS SPACE TO PLAY" }, { PT, "APERTE ESPAÇO PARA JOGAR" } } },

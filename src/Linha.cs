@@ -236,7 +236,7 @@ public class Linha : MonoBehaviour
         }
         for (int k = 0; k < Input.touchCount; k++)
         {
-            if(botaoPoder.status != 1)
+            if(botaoPoder.status != Botao.DOWN)
             {
                 Touch t = Input.GetTouch(k);
                 if (t.phase==TouchPhase.Began)
