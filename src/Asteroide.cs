@@ -32,7 +32,7 @@ public class Asteroide : MonoBehaviour
     }
     public static void Skin(Jogo j, ref SpriteRenderer sr, int n = 0, int c = 2, int f = 1)
     {
-		string[] navesCode = new string[]{"Azul","Vermelha","Verde","Amarela","Roxa","Turquesa"};
+		string[] coresNaves = new string[]{"Azul","Vermelha","Verde","Amarela","Roxa","Turquesa"};
 
         float tam = 45;
         if(j.status > -1) tam = 0.65f;
@@ -56,7 +56,7 @@ public class Asteroide : MonoBehaviour
                 break;
             case 4: // Estilo navinha
                 sr.color = Color.white;
-                sr.sprite = Resources.Load<Sprite>("Sprites/Nave/"+ (Memoria.Ler<int>("nave", 0)+1) +"-Nave-"+navesCode[c-1]);
+                sr.sprite = Resources.Load<Sprite>("Sprites/Nave/"+ (Memoria.Ler<int>("nave", 0)+1) +"-Nave-"+coresNaves[c-1]);
                 sr.transform.localScale = new Vector3(tamN, tamN*(-1), 1);
                 break;
             default: // Quadrado original (default)

@@ -56,23 +56,23 @@ public class Circulo : MonoBehaviour
             if(naves[i] != null)
             {
                 Transform n = naves[i];
-                Nave j = n.gameObject.GetComponent<Nave>();
-                float x = this.transform.position.x + raio*Mathf.Cos(Mathf.Deg2Rad*(rotacao + j.anguloAtual));
-                float y = this.transform.position.y + raio*Mathf.Sin(Mathf.Deg2Rad*(rotacao + j.anguloAtual));
-                if(j.alinhada)
+                Nave nave = n.gameObject.GetComponent<Nave>();
+                float x = this.transform.position.x + raio*Mathf.Cos(Mathf.Deg2Rad*(rotacao + nave.anguloAtual));
+                float y = this.transform.position.y + raio*Mathf.Sin(Mathf.Deg2Rad*(rotacao + nave.anguloAtual));
+                if(nave.alinhada)
                 {
                     n.position = new Vector2(x, y);
                 }else
                 {
                     n.position = new Vector2(n.position.x, n.position.y + 15*Time.deltaTime);
-                    if(n.position.y > this.transform.position.y - raio)j.alinhada = true;
-                    j.anguloAtual -= vel*Time.deltaTime;
+                    if(n.position.y > this.transform.position.y - raio)nave.alinhada = true;
+                    nave.anguloAtual -= vel*Time.deltaTime;
                 }
-                j.angulo = cnt*360/naves.Count(s => s != null);
-                if(!j.adicionada)
+                nave.angulo = cnt*360/naves.Count(s => s != null);
+                if(!nave.adicionada)
                 {
-                    j.anguloAtual -= rotacao;
-                    j.adicionada = true;
+                    nave.anguloAtual -= rotacao;
+                    nave.adicionada = true;
                 }
                 cnt++;
             }

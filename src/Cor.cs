@@ -4,7 +4,7 @@ using UnityEngine.UI;
 public class Cor : MonoBehaviour
 {
     SpriteRenderer sr;
-    Image i;
+    Image imagem;
     
     public int cor;
     public Jogo jogo;
@@ -13,7 +13,7 @@ public class Cor : MonoBehaviour
 	void Start()
 	{
         sr = gameObject.GetComponent<SpriteRenderer>();
-        i = gameObject.GetComponent<Image>();
+        imagem = gameObject.GetComponent<Image>();
         Colorir();
 	}
 	
@@ -25,7 +25,7 @@ public class Cor : MonoBehaviour
     public void Tint(Color c)
     {
         if(sr != null)sr.color = new Color(c.r, c.g, c.b, sr.color.a);
-        if(i != null)i.color = new Color(c.r, c.g, c.b, i.color.a);
+        if(imagem != null)imagem.color = new Color(c.r, c.g, c.b, imagem.color.a);
     }
     public void Colorir()
     {

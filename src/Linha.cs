@@ -14,7 +14,7 @@ public class Linha : MonoBehaviour
     public Transform[] naves = new Transform[6];
     public Transform[] naves0 = new Transform[6];
     public int posicao = -1;
-    private string[] str = {"Azul", "Vermelha", "Verde", "Amarela", "Roxa", "Turquesa"};
+    private string[] coresNaves = {"Azul", "Vermelha", "Verde", "Amarela", "Roxa", "Turquesa"};
     public float largura;
     private const float LARGURA_TELA = 6.543928f;
     private float posY;
@@ -90,7 +90,7 @@ public class Linha : MonoBehaviour
         {
             if(naves.Count(s => s != null) < naves.Length)
             {
-                Transform novanave = transform.Find("Nave " + str[naves.Count(s => s != null)]);
+                Transform novanave = transform.Find("Nave " + coresNaves[naves.Count(s => s != null)]);
                 if (!Jogo.instancia.testando)
                 {
                     Adicionar(novanave);
@@ -266,10 +266,10 @@ public class Linha : MonoBehaviour
                 if(teclas[i] != null)
                 {
                     Text teclaText = teclas[i].GetComponent<Text>();
-                    float fv = 1f;
-                    float mfv = fv * 0.5f;
+                    float velocidadeFade = 1f;
+                    float alfaMax = velocidadeFade * 0.5f;
                     Color colorTemp = teclaText.color;
-                    float fa = colorTemp.a;
+                    float alfa = colorTemp.a;
                     if (fadeIn || Jogo.celular)
                     {
                         teclas[i].transform.SetParent(null);
@@ -280,10 +280,10 @@ public class Linha : MonoBehaviour
                     {
                         if (jogo.status == 2 || (jogo.status == 4 && fadeIn) || (jogo.status == 3 && jogo.asteroides.Count > 0))
                         {
-                            fa += fv * Time.deltaTime;
-                            if (fa > mfv)
+                            alfa += velocidadeFade * Time.deltaTime;
+                            if (alfa > alfaMax)
                             {
-                                fa = mfv;
+                                alfa = alfaMax;
                             }
                             if (y < naves.Count(s => s != null) - 1)
                             {
@@ -293,27 +293,27 @@ public class Linha : MonoBehaviour
                             {
                                 teclaText.text = string.Empty;
                             }
-                            teclaText.color = new Color(colorTemp.r, colorTemp.g, colorTemp.b, fa);
+                            teclaText.color = new Color(colorTemp.r, colorTemp.g, colorTemp.b, alfa);
                         }
                         else
                         {
-                            fa -= fv * Time.deltaTime;
-                            if (fa < 0)
+                            alfa -= velocidadeFade * Time.deltaTime;
+                            if (alfa < 0)
                             {
-                                fa = 0;
+                                alfa = 0;
                             }
-                            teclaText.color = new Color(colorTemp.r, colorTemp.g, colorTemp.b, fa);
+                            teclaText.color = new Color(colorTemp.r, colorTemp.g, colorTemp.b, alfa);
 
                         }
                     }
                     else
                     {
-                        fa -= fv * Time.deltaTime;
-                        if (fa < 0)
+                        alfa -= velocidadeFade * Time.deltaTime;
+                        if (alfa < 0)
                         {
-                            fa = 0;
+                            alfa = 0;
                         }
-                        teclaText.color = new Color(colorTemp.r, colorTemp.g, colorTemp.b, fa);
+                        teclaText.color = new Color(colorTemp.r, colorTemp.g, colorTemp.b, alfa);
                     }
                 }
                 y++;
